@@ -21,6 +21,7 @@ public class carController : RacingGameKit.RGKCar.CarControllers.RGKCar_C2_Contr
 	float prevSpeed;
 	bool isCollision;
 	float rainBrakeAlter = 1;
+	System.Collections.Generic.List<Light> brakeLights = new System.Collections.Generic.List<Light>();
 	// Use this for initialization
 	void Start () {
 		base.Start();
@@ -95,6 +96,12 @@ public class carController : RacingGameKit.RGKCar.CarControllers.RGKCar_C2_Contr
 		handbrake = 1;
 		ThrottlePressed = false;
 		BrakePressed = true;
+	}
+
+	// Lights handed over by a hitched trailer become brake lights, lit while the car brakes.
+	public void addLights(Light[] lights)
+	{
+		brakeLights.AddRange(lights);
 	}
 
 	public float getHealth()
@@ -198,6 +205,10 @@ public class carController : RacingGameKit.RGKCar.CarControllers.RGKCar_C2_Contr
 			prevSpeed = rigidbody.velocity.magnitude;
 		}
 		speed = CarEngine.SpeedAsKM;
+		foreach(Light brakeLight in brakeLights)
+		{
+			brakeLight.enabled = BrakePressed;
+		}
 		// Base update runs last so it sees this frame's inputs.
 		base.Update();
 	}
