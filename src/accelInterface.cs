@@ -16,7 +16,7 @@ public class accelInterface : MonoBehaviour {
 	{
 		gameObject.SetActive(true);
 		float value = AdvanceCarController.instance.throttleInput;
-		pointer.transform.localPosition = new Vector3(value * 1.5f, 0, -1);
+		pointer.transform.localPosition = new Vector3(0, value * 1.5f, -1);
 	}
 
 	public void updateTouch(Vector3 pos)
@@ -34,7 +34,7 @@ public class accelInterface : MonoBehaviour {
 		}
 
 		// In reverse gear, the two inputs swap.
-		if(AdvanceCarController.instance.CarEngine.CurrentGear == 0)
+		if(AdvanceCarController.instance.CarEngine.CurrentGear <= 0)
 		{
 			accel = !accel;
 			decel = !decel;
