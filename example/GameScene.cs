@@ -66,6 +66,7 @@ public class GameScene {
 		menuInterfaces menu = main.menuInterface = new GameObject("Menus").AddComponent<menuInterfaces>();
 		menu.lookAt = child("Look at", menu.transform).transform;
 		menu.background = child("Background", menu.transform);
+		menu.background.SetActive(false);
 		menu.advertsPanel = child("Adverts", menu.transform);
 		menu.mainMenu = scene.panel("Main menu", menu.transform, "control", "moreGames", "shareButton", "exit game");
 		menu.controlSelect = scene.panel("Control select", menu.transform, "tilt", "touch");
