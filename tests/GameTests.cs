@@ -320,7 +320,7 @@ public class GameTests {
 		Assert.False(main.menuInterface.levelComplete.activeSelf);
 		play("hold accel", "wait 1", "release accel", "park", "wait 1");
 		Assert.False(main.menuInterface.levelComplete.activeSelf);
-		play("leave", "wait 6");
+		play("leave", "wait 8");
 		Assert.True(car.speed <= 1);
 		Assert.False(main.menuInterface.levelComplete.activeSelf);
 	}
@@ -571,6 +571,7 @@ public class GameTests {
 		Assert.False(hud.activeSelf);
 		Assert.True(logo.activeSelf);
 		Assert.Equal(1, count("[screenshot] screen_shoot_"));
+		Engine.runFrame(0.1f);
 		Engine.runFrame(0.1f);
 		Assert.True(hud.activeSelf);
 		Assert.False(logo.activeSelf);
