@@ -11,7 +11,7 @@ using Xunit;
 /// Each test starts the game as the start program does, from a fresh scene and its own
 /// PlayerPrefs file, and plays it with the player's commands.
 /// </summary>
-public class GameTests {
+public class GameTests : IDisposable {
 
 	GameScene scene;
 	Main main;
@@ -23,6 +23,11 @@ public class GameTests {
 		UnityEngine.Random.source = new System.Random(3);
 		Console.SetOut(output);
 		start();
+	}
+
+	public void Dispose()
+	{
+		File.Delete(PlayerPrefs.path);
 	}
 
 	void start()
