@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Car driven by touch or tilt; loses health on hits with OBSTACLE-tagged objects.
@@ -21,7 +22,7 @@ public class carController : RacingGameKit.RGKCar.CarControllers.RGKCar_C2_Contr
 	float prevSpeed;
 	bool isCollision;
 	float rainBrakeAlter = 1;
-	System.Collections.Generic.List<Light> brakeLights = new System.Collections.Generic.List<Light>();
+	List<Light> brakeLights = new List<Light>();
 	// Use this for initialization
 	void Start () {
 		base.Start();
