@@ -254,12 +254,13 @@ public class GameScene {
 		}
 		else if((verb == "hit" || verb == "park" || verb == "leave" || verb == "zone" || verb == "unzone") && words.Length == 1)
 		{
-			if(levelPart("Car") == null)
+			Transform carPart = levelPart("Car");
+			if(carPart == null)
 			{
 				Console.WriteLine("no level is being played");
 				return false;
 			}
-			GameObject car = levelPart("Car").gameObject;
+			GameObject car = carPart.gameObject;
 			if(verb == "hit")
 			{
 				Collision collision = new Collision();
