@@ -132,6 +132,8 @@ public class Main : MonoBehaviour {
 			{
 				clearLevel(true, -1);
 			}
+			// A restart's pending reload is dropped.
+			StopAllCoroutines();
 			// Returning to level select queues an interstitial, shown by Update when ready.
 			showAdvertNow = true;
 			gameScreen.SetActive(false);

@@ -17,8 +17,6 @@ public class damageTransfer : MonoBehaviour {
 	
 	public void OnCollisionStay(Collision col)
 	{
-		// Stay also counts, so a lingering contact drains health each physics step until it fails.
-		transferTarget.checkImpact(col);
 	}
 
 	// Update is called once per frame

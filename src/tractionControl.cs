@@ -90,6 +90,8 @@ public class tractionControl : MonoBehaviour {
 			} else {
 				w.wheelGrip = oldGrip;
 				w2.wheelGrip = oldGrip2;
+				w.sideGrip = oldSideGrip;
+				w2.sideGrip = oldSideGrip2;
 			}
 		}
 	}

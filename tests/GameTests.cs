@@ -279,6 +279,8 @@ public class GameTests : IDisposable {
 		collision.gameObject = main.currentLevel.transform.Find("Obstacle").gameObject;
 		part.SendMessage("OnCollisionEnter", collision);
 		Assert.Equal(0.333f, main.gamePad.healthBar.transform.localScale.x, 3);
+		part.SendMessage("OnCollisionStay", collision);
+		Assert.Equal(0.333f, main.gamePad.healthBar.transform.localScale.x, 3);
 		collision.gameObject = main.currentLevel.transform.Find("Parking bay").gameObject;
 		part.SendMessage("OnCollisionEnter", collision);
 		Assert.Equal(0.333f, main.gamePad.healthBar.transform.localScale.x, 3);
@@ -554,10 +556,15 @@ public class GameTests : IDisposable {
 		Engine.runFrame(0.1f);
 		Assert.Equal(1, front.sideGrip, 3);
 		Assert.Equal(1, rear.sideGrip, 3);
+		front.slipRatio = 0.2f;
+		rear.slipVelo = 0.1f;
+		Engine.runFrame(0.1f);
 		body.velocity = new Vector3(0, 0, 1);
 		Engine.runFrame(0.1f);
 		Assert.Equal(1, front.wheelGrip, 3);
 		Assert.Equal(1, rear.wheelGrip, 3);
+		Assert.Equal(1, front.sideGrip, 3);
+		Assert.Equal(1, rear.sideGrip, 3);
 	}
 
 	// J17
