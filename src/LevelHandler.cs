@@ -85,7 +85,7 @@ public class LevelHandler : MonoBehaviour {
 			{
 				levelTimer = 0;
 				haveTimer = false;
-				Main.instance.clearLevel(false, 1);
+				Main.instance.clearLevel(false, menuInterfaces.LEVEL_FAILED);
 			}
 			else
 			{

@@ -122,10 +122,10 @@ public class Main : MonoBehaviour {
 		switch(buttonID)
 		{
 		case "main menu":
-			menuInterface.setupMenu(3);
+			menuInterface.setupMenu(menuInterfaces.MAIN_MENU);
 			break;
 		case "control":
-			menuInterface.setupMenu(4);
+			menuInterface.setupMenu(menuInterfaces.CONTROL);
 			break;
 		case "level select":
 			if(currentLevel != null)
@@ -138,7 +138,7 @@ public class Main : MonoBehaviour {
 			showAdvertNow = true;
 			gameScreen.SetActive(false);
 			gamePad.gameObject.SetActive(false);
-			menuInterface.setupMenu(2);
+			menuInterface.setupMenu(menuInterfaces.LEVEL_SELECT);
 			break;
 		case "start game":
 			gameScreen.SetActive(true);
@@ -186,7 +186,7 @@ public class Main : MonoBehaviour {
 			registerPress("level select");
 			break;
 		case "exit game":
-			menuInterface.setupMenu(5);
+			menuInterface.setupMenu(menuInterfaces.EXITGAME);
 			break;
 		case "screenshot":
 			break;
@@ -245,7 +245,7 @@ public class Main : MonoBehaviour {
 
 	public void initFailed()
 	{
-		menuInterface.setupMenu(1);
+		menuInterface.setupMenu(menuInterfaces.LEVEL_FAILED);
 		gamePad.gameObject.SetActive(false);
 		currentLevel.carControl.stopCar();
 	}

@@ -75,7 +75,7 @@ public class carParkDetector : MonoBehaviour {
 			}
 
 			
-			Main.instance.clearLevel(false,0);
+			Main.instance.clearLevel(false,menuInterfaces.LEVEL_COMPLETED);
 			// Disabled so the completion runs only once.
 			enabled = false;
 		}
