@@ -143,7 +143,7 @@ public class Main : MonoBehaviour {
 		case "start game":
 			gameScreen.SetActive(true);
 			loadLevel();
-													break;
+			break;
 		case "next_level":
 			// Wraps to the first level after the last.
 			levelNum = (levelNum+1) % menuInterface.levelSelect.levelButtons.Count;
@@ -212,8 +212,7 @@ public class Main : MonoBehaviour {
 		menuInterface.gameObject.SetActive(false);
 		// Each play instantiates a new copy of the level prefab; the old one destroys itself on
 		// exit.
-		LevelHandler level = (LevelHandler)GameObject.Instantiate(levels[levelActive]);
-		currentLevel = level;
+		currentLevel = (LevelHandler)GameObject.Instantiate(levels[levelActive]);
 	}
 
 	public void clearLevel(bool isRestart, int screenID)

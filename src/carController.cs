@@ -77,9 +77,8 @@ public class carController : RacingGameKit.RGKCar.CarControllers.RGKCar_C2_Contr
 		if(health > 0 && col.gameObject.tag == "OBSTACLE")
 		{
 			//calculate initial speed before a collision
-			float velocity = rigidbody.velocity.magnitude;
+			prevSpeed = rigidbody.velocity.magnitude;
 			health--;
-			prevSpeed = velocity;
 			isCollision = true;
 			Main.instance.gamePad.setHealthBar(health / maxHealth);
 			if(health <= 0)

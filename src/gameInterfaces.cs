@@ -14,15 +14,14 @@ public class gameInterfaces : MonoBehaviour {
 	public void setHealthBar(float num)
 	{
 		num = Mathf.Clamp(num, 0f, 1f);
-		Vector3 localScale = new Vector3(num, 1, 1);
-		healthBar.transform.localScale = localScale;
+		healthBar.transform.localScale = new Vector3(num, 1, 1);
 	}
 
 	public void setTimerText(float time)
 	{
 		// Formats as MM:SS:FF where the last field is sixtieths of a second, e.g. 75.5 gives
 		// 01:15:30.
-		int minutes = Mathf.FloorToInt((float)time / 60);
+		int minutes = Mathf.FloorToInt(time / 60);
 		int seconds = Mathf.FloorToInt(time % 60);
 		int milliSeconds = Mathf.FloorToInt((time - (minutes*60) - seconds)*60);
 		string result = string.Empty;
