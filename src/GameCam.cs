@@ -67,39 +67,39 @@ public class GameCam : MonoBehaviour {
 				currentY = 0;
 			}
 			// Scales touch pixels to world units, e.g. a 120 pixel swipe moves 2 units.
-			Vector2 quantize = deltaTranslation / 60;
+			Vector2 shift = deltaTranslation / 60;
 
 			Vector3 currentCamPos = cam.transform.position;
 			Vector3 currentCarPos = Main.instance.currentLevel.carControl.transform.position;
 
-			currentX += quantize.x;
-			currentY += quantize.y;
+			currentX += shift.x;
+			currentY += shift.y;
 			// Once the accumulated offset hits the limit, the movement for that axis is dropped
 			// for this frame.
 			if(currentX >= camLimit)
 			{
-				quantize.x = 0;
+				shift.x = 0;
 				currentX = camLimit;
 			}
 			else if(currentX <= -camLimit)
 			{
 				currentX = -camLimit;
-				quantize.x = 0;
+				shift.x = 0;
 			}
 
 			if(currentY >= camLimit)
 			{
-				quantize.y = 0;
+				shift.y = 0;
 				currentY = camLimit;
 			}
 			else if(currentY <= -camLimit)
 			{
 				currentY = -camLimit;
-				quantize.y = 0;
+				shift.y = 0;
 			}
 
-			currentCamPos += cam.transform.right * quantize.x;
-			currentCamPos += cam.transform.up * quantize.y;
+			currentCamPos += cam.transform.right * shift.x;
+			currentCamPos += cam.transform.up * shift.y;
 
 			if(currentCam == 1)
 			{

@@ -32,8 +32,8 @@ public class snapHandler : MonoBehaviour {
 		
 		bodyOther.isKinematic = true;
 		
-		GameObject icp = (GameObject) Instantiate(connectInitInterface);
-		icp.transform.parent = Main.instance.currentLevel.transform;
+		GameObject connectInitObject = (GameObject) Instantiate(connectInitInterface);
+		connectInitObject.transform.parent = Main.instance.currentLevel.transform;
 	}
 	
 	void doJoint(){
@@ -42,8 +42,8 @@ public class snapHandler : MonoBehaviour {
 		
 		Main.instance.currentLevel.carControl.addLights(addedLight);
 		
-		GameObject icl = (GameObject) Instantiate(connectInterface);
-		icl.transform.parent = Main.instance.currentLevel.transform;
+		GameObject connectObject = (GameObject) Instantiate(connectInterface);
+		connectObject.transform.parent = Main.instance.currentLevel.transform;
 		
 		CharacterJoint joint = gameObject.AddComponent<CharacterJoint>();
 		

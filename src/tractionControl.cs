@@ -37,7 +37,7 @@ public class tractionControl : MonoBehaviour {
 	void Update () {
 		
 
-		Vector3 up = transform.forward;
+		Vector3 heading = transform.forward;
 		Vector3 motion = rigidbody.velocity;
 		// Velocity is flattened onto the car's plane, and at rest Normalize leaves zero, so the
 		// angle is 0.
@@ -45,7 +45,7 @@ public class tractionControl : MonoBehaviour {
 		motion.Normalize();
 		
 		// Signed drift angle in radians between heading and motion.
-		angle = - Mathf.Asin(Vector3.Dot(Vector3.Cross(up, motion), transform.up));
+		angle = - Mathf.Asin(Vector3.Dot(Vector3.Cross(heading, motion), transform.up));
 		angularVelo = Mathf.Abs(rigidbody.angularVelocity.y);
 		
 		float totalSlip = 0f;
@@ -57,11 +57,11 @@ public class tractionControl : MonoBehaviour {
 			// pairs by index, so it needs at least wheels.Length entries.
 			if(angle * w.steering < 0f){
 				
-				float x1 = Mathf.Abs(w.slipRatio);
-				float x2 = Mathf.Abs(w2.slipVelo);
+				float slip = Mathf.Abs(w.slipRatio);
+				float slip2 = Mathf.Abs(w2.slipVelo);
 				
 				
-				totalSlip += x1 + x2;
+				totalSlip += slip + slip2;
 				
 				// Grip drops with yaw rate: a factor of 0.1 at 4 rad/s gives 0.6 of baseline, and
 				// 10 rad/s or more gives zero.
@@ -70,17 +70,17 @@ public class tractionControl : MonoBehaviour {
 				w.wheelGrip = oldGrip * factor;
 				w2.wheelGrip = oldGrip2 * factor;
 				
-				if(x1 > 0.13f){
-					// Side grip grows with slip, so x1 = 0.2 gives 1.6 times the baseline.
-					w.sideGrip = oldSideGrip + x1 * oldSideGrip * 3;
+				if(slip > 0.13f){
+					// Side grip grows with slip, so slip = 0.2 gives 1.6 times the baseline.
+					w.sideGrip = oldSideGrip + slip * oldSideGrip * 3;
 					w.wheelGrip = oldGrip * 3;
 					w2.wheelGrip = oldGrip2 * 2;
 				}else {
 					w.sideGrip = oldSideGrip;
 				}
 				
-				if(x2 > 0.06f){
-					w2.sideGrip = oldSideGrip2 + x2 * oldSideGrip2 * 3;
+				if(slip2 > 0.06f){
+					w2.sideGrip = oldSideGrip2 + slip2 * oldSideGrip2 * 3;
 					w.wheelGrip = oldGrip * 3;
 					w2.wheelGrip = oldGrip2 * 2;
 				}else {

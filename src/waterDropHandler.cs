@@ -16,10 +16,10 @@ public class waterDropHandler : MonoBehaviour {
 
 		// Integer division happens before conversion, so a 1280 width gives 12 and drops spread
 		// over ±6 units.
-		float xx = Screen.width / 100;
-		float yy = Screen.height / 100;
+		float spreadX = Screen.width / 100;
+		float spreadY = Screen.height / 100;
 		
-		transform.position = new Vector3((Random.value - 0.5f) * xx, (Random.value - 0.5f) * yy, 0);
+		transform.position = new Vector3((Random.value - 0.5f) * spreadX, (Random.value - 0.5f) * spreadY, 0);
 		
 		// Stays 13 to 16 seconds, then fades over 1 to 3 seconds.
 		life = 13f + Random.value * 3f;
