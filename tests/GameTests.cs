@@ -74,7 +74,6 @@ public class GameTests : IDisposable {
 		return output.ToString().Split(text).Length - 1;
 	}
 
-	// J1
 	[Fact]
 	public void startShowsTheMainMenuWithMusicAdsAndAnOrbitingCamera()
 	{
@@ -90,7 +89,6 @@ public class GameTests : IDisposable {
 		Assert.Equal((before - look).magnitude, (after - look).magnitude, 2);
 	}
 
-	// J2
 	[Fact]
 	public void menuButtonsRouteTheScreens()
 	{
@@ -116,7 +114,6 @@ public class GameTests : IDisposable {
 		Assert.True(Application.quitRequested);
 	}
 
-	// J3, with the layout and the page wrapping
 	[Fact]
 	public void levelSelectLaysOutAndPagesTheButtons()
 	{
@@ -144,7 +141,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(-8, select.levelButtonHolder.position.x, 3);
 	}
 
-	// J4
 	[Fact]
 	public void aLevelLoadsWithTheBirdsEyeViewThenDropsItsBlocksAndStartsControl()
 	{
@@ -172,7 +168,6 @@ public class GameTests : IDisposable {
 		Assert.False(main.rainObject.gameObject.activeSelf);
 	}
 
-	// J5, with accel and brake by gear
 	[Fact]
 	public void buttonsDriveTheCarAndTheBrakeReversesAtAStandstill()
 	{
@@ -198,7 +193,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(1, car.CarEngine.CurrentGear);
 	}
 
-	// J5: the steering ramp and the tilt dead zone
 	[Fact]
 	public void steeringRampsInAndSnapsBackAndTiltHasADeadZone()
 	{
@@ -221,7 +215,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(-1, car.steerInput);
 	}
 
-	// J5: rain weakens the brakes; J12: the rain
 	[Fact]
 	public void aRainLevelRainsAndWeakensTheBrakes()
 	{
@@ -266,7 +259,6 @@ public class GameTests : IDisposable {
 		Assert.True(drop == null);
 	}
 
-	// J6
 	[Fact]
 	public void hitsCostAThirdOfHealthAndTheThirdFails()
 	{
@@ -291,7 +283,6 @@ public class GameTests : IDisposable {
 		Assert.False(main.currentLevel.carControl.enableInput);
 	}
 
-	// J7, J11
 	[Fact]
 	public void parkingCompletesTheLevelAndTheProgressSurvivesARestart()
 	{
@@ -316,7 +307,6 @@ public class GameTests : IDisposable {
 		Assert.Equal("2", main.menuInterface.levelSelect.levelButtons[1].numAsset.text);
 	}
 
-	// J7: parking needs every detector inside and the car still
 	[Fact]
 	public void parkingWaitsForEveryDetectorAndAStillCar()
 	{
@@ -364,7 +354,6 @@ public class GameTests : IDisposable {
 		Assert.Equal("Level 1", main.currentLevel.gameObject.name);
 	}
 
-	// J8, with the timer's text
 	[Fact]
 	public void aTimedLevelCountsDownAndFailsAtZero()
 	{
@@ -382,7 +371,6 @@ public class GameTests : IDisposable {
 		Assert.Equal("10:05:15", main.gamePad.timeText.text);
 	}
 
-	// J9, with a second restart before the reload
 	[Fact]
 	public void restartReloadsOnceAndLevelSelectClearsTheLevel()
 	{
@@ -410,7 +398,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(interstitials + 1, count("interstitial shown"));
 	}
 
-	// J10, with the pan limits of each view and a pan that begins outside the pan area
 	[Fact]
 	public void theCameraSwitchesPansWithinItsLimitsAndClosesInInAZone()
 	{
@@ -443,7 +430,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(new[] { 9f, 4f, 2f }, new[] { view.Distance, view.Height, view.RotationDamping });
 	}
 
-	// J13
 	[Fact]
 	public void anEmergencyLightFlashesBetweenItsIntensities()
 	{
@@ -462,7 +448,6 @@ public class GameTests : IDisposable {
 		Assert.InRange(flips, 6, 8);
 	}
 
-	// J14
 	[Fact]
 	public void aTextStaysFadesAndIsRemoved()
 	{
@@ -480,7 +465,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(0, text.color.a);
 	}
 
-	// J15
 	[Fact]
 	public void theTrailerHitchesWhenItsSnapPointReachesTheCar()
 	{
@@ -527,7 +511,6 @@ public class GameTests : IDisposable {
 		Assert.False(snap.addedLight[0].enabled);
 	}
 
-	// J16
 	[Fact]
 	public void tractionControlChangesGripWithDriftAndSlip()
 	{
@@ -567,7 +550,6 @@ public class GameTests : IDisposable {
 		Assert.Equal(1, rear.sideGrip, 3);
 	}
 
-	// J17
 	[Fact]
 	public void aCaptureHidesAndShowsObjectsForOneFrame()
 	{
@@ -589,7 +571,6 @@ public class GameTests : IDisposable {
 		Assert.False(logo.activeSelf);
 	}
 
-	// J18
 	[Fact]
 	public void theThrottleSliderAndSteeringControlDriveTheCar()
 	{
